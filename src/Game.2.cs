@@ -381,6 +381,10 @@ internal class Storage {
                 WritePlayData(i, this._PlayData[i]);
             }
         }
+
+        private int _Mode;
+        private int _SolvedCount;
+        private System.Collections.Generic.List<PlayData> _PlayData;
     }
 
     public Storage() {
