@@ -56,13 +56,19 @@ public abstract class GameTest : IDisposable
 	{
 		Storage storage = new Storage();
 		storage.SetActiveGameData(mode);
+		storage.CreateAndActivePlayData(Board(cells));
+		storage.Write();
+	}
+
+	/// <summary>A layout in which card i lies at cell cells[i].</summary>
+	internal static ud.ObjectData Board(params int[] cells)
+	{
 		ud.ObjectData od = new ud.ObjectData();
 		for (int i = 0; i < cells.Length; i++)
 		{
 			od.Append(i, cells[i]);
 		}
-		storage.CreateAndActivePlayData(od);
-		storage.Write();
+		return od;
 	}
 
 	/// <summary>

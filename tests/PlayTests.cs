@@ -54,14 +54,18 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void TapMovesACardIntoAFreeNeighbour()
+	public void TapMovesACardIntoAFreeNeighbourAndLeavesABlockedOne()
 	{
 		SaveBoard(Game.MODE_BEGINNER, NEARLY_SOLVED);
 		Play(Game.MODE_BEGINNER);
 		Game.GetInstance().SetMoveMode(Game.MOVE_BY_CLICK);
+		Player.Click(Cell(1, 1).x, Cell(1, 1).y);
+		Player.Wait(1);
+		Assert.Equal(NEARLY_SOLVED, Layout());
 		Player.Click(Cell(2, 1).x, Cell(2, 1).y);
 		Player.Wait(1);
 		Assert.Equal(new[] {0, 1, 2, 3, 4, 8, 7}, Layout());
+		Assert.Equal("1", Text("MoveCount"));
 	}
 
 	[Fact]

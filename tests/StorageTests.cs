@@ -6,16 +6,6 @@ using Xunit;
 /// </summary>
 public class StorageTests : GameTest
 {
-	static ud.ObjectData Board(params int[] cells)
-	{
-		ud.ObjectData od = new ud.ObjectData();
-		for (int i = 0; i < cells.Length; i++)
-		{
-			od.Append(i, cells[i]);
-		}
-		return od;
-	}
-
 	[Fact]
 	public void ASavedGameIsReadBackByANewStorage()
 	{
