@@ -42,23 +42,15 @@ namespace UnityEngine
 			return base.GetHashCode();
 		}
 
+		// The scripts destroy and keep whole game objects only.
 		public static void Destroy(Object obj)
 		{
-			if (obj is GameObject go)
-			{
-				Player.Remove(go);
-			}
-			else if (obj is Component c)
-			{
-				c.destroyed = true;
-				c.gameObject.components.Remove(c);
-			}
+			Player.Remove((GameObject)obj);
 		}
 
 		public static void DontDestroyOnLoad(Object obj)
 		{
-			GameObject go = obj as GameObject ?? ((Component)obj).gameObject;
-			go.kept = true;
+			((GameObject)obj).kept = true;
 		}
 
 		public static Object Instantiate(Object original)
