@@ -421,6 +421,8 @@ public class CardBehaviour : MonoBehaviour
 
 	void MoveTo(Vector3 source, Vector3 target)
 	{
+		// A slide still running would go on writing its own target, so it ends here.
+		StopAllCoroutines();
 		StartCoroutine( DoMoving(source, target) );
 	}
 
@@ -435,14 +437,14 @@ public class CardBehaviour : MonoBehaviour
 	}
 	bool UpdateMoving(Vector3 source, Vector3 target)
 	{
-		// Exact float comparison works because Lerp with t >= 1 returns target exactly. At speed
-		// 12 that happens after about 1/12 s.
+		// Lerp with t >= 1 can round a step away from target, so the target itself is set then and
+		// the exact comparison holds on the next frame. At speed 12 that is after about 1/12 s.
 		bool complete = (transform.position.x == target.x && transform.position.y == target.y);
 		if(!complete)
 		{
 			// Action depend time -> device speed independent.
 			float diff = (Time.time - _MoveStartTime) * MOVE_SPEED;
-			transform.position = Vector3.Lerp(new Vector3(source.x, source.y, 0), new Vector3(target.x, target.y, 0), diff);
+			transform.position = diff >= 1 ? new Vector3(target.x, target.y, 0) : Vector3.Lerp(new Vector3(source.x, source.y, 0), new Vector3(target.x, target.y, 0), diff);
 			return true;
 		}
 		return false;

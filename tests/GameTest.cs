@@ -136,6 +136,17 @@ public abstract class GameTest : IDisposable
 		return cells;
 	}
 
+	/// <summary>Whether nothing moves the card any more: put a unit aside for a frame, it stays there.</summary>
+	protected static bool Settled(CardBehaviour card)
+	{
+		Vector3 at = card.transform.position;
+		card.transform.position = at + new Vector3(1, 0, 0);
+		Player.Frame();
+		bool settled = card.transform.position == at + new Vector3(1, 0, 0);
+		card.transform.position = at;
+		return settled;
+	}
+
 	protected static string Text(string name)
 	{
 		return GameObject.Find(name).GetComponent<TextMeshPro>().text;

@@ -69,6 +69,40 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
+	public void ATappedSlideStopsOnItsCellAndATapDuringItSendsTheCardBack()
+	{
+		// On the 4x4 board, Lerp's last step from column 0 to 1 falls a rounding step short.
+		SaveBoard(Game.MODE_EASY, 0, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14);
+		Play(Game.MODE_EASY);
+		Game.GetInstance().SetMoveMode(Game.MOVE_BY_CLICK);
+		CardBehaviour card = Cards().Find(c => c.CardID == 0);
+		Player.Click(Cell(0, 0).x, Cell(0, 0).y);
+		Player.Wait(1);
+		Assert.True(Settled(card));
+		Player.Click(Cell(1, 0).x, Cell(1, 0).y);
+		Player.Click(Cell(1, 0).x, Cell(1, 0).y);
+		Player.Wait(1);
+		Assert.Equal(1, card.X);
+		Assert.Equal(Cell(1, 0), card.transform.position);
+		Assert.Equal("3", Text("MoveCount"));
+	}
+
+	[Fact]
+	public void AButtonsColliderMatchesItsScaledSprite()
+	{
+		GameObject button = new GameObject("Big");
+		foreach (string state in new[] {"normal", "hover"})
+		{
+			GameObject sprite = new GameObject(state);
+			sprite.transform.parent = button.transform;
+			sprite.transform.localScale = new Vector3(2, 2, 1);
+			sprite.AddComponent<SpriteRenderer>();
+		}
+		button.AddComponent<ButtonBehaviour>();
+		Assert.Equal(2, button.GetComponent<BoxCollider2D>().size.x);
+	}
+
+	[Fact]
 	public void UndoTakesTheLastMoveBackAndRestartLaysOutTheDealAgain()
 	{
 		SaveBoard(Game.MODE_BEGINNER, NEARLY_SOLVED);
@@ -129,6 +163,10 @@ public class PlayTests : GameTest
 		Player.KeyUp(KeyCode.Escape);
 		Player.Click(-0.9f, -1);
 		Assert.True(Player.Quitting);
+		DialogBehaviour dialog = Game.GetInstance().GetDialog();
+		dialog.ShowDialogActive(Config.DEF_TEXT_QUIT, new Vector3(1, 2));
+		Assert.Equal(1, dialog.X);
+		Assert.Equal(2, dialog.Y);
 	}
 
 	[Fact]

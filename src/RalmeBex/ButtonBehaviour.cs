@@ -121,11 +121,13 @@ namespace RalmeBex {
 		public void Hide() {
 			HideChild();
 			gameObject.SetActive(false);
+			_Visible = false;
 		}		
 
 		public void Show() {
 			HideChild();
 			gameObject.SetActive(true);
+			_Visible = true;
 			StateActive(STATE_NORMAL);
 		}
 
@@ -135,10 +137,10 @@ namespace RalmeBex {
 			for(int i=0; i<STATE_COUNT; i++) {
 				GameObject go = _ObjState[i];
 				if(go != null) {
-					// Takes the size of the first state object found; bounds are multiplied again
-					// by the child's local scale.
-					bc.size = new Vector2( go.renderer.bounds.size.x * go.transform.localScale.x,
-									 go.renderer.bounds.size.y * go.transform.localScale.y);
+					// Takes the size of the first state object found; its bounds already hold the
+					// child's scale.
+					bc.size = new Vector2( go.renderer.bounds.size.x,
+									 go.renderer.bounds.size.y);
 					break;
 				}
 			}

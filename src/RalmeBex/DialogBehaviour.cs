@@ -148,7 +148,7 @@ namespace RalmeBex {
 		public void ShowDialog(string message, Vector3 v, bool modal = true, bool ok_enable = true, bool cancel_enable = true ) {
 
 			// set dialog position and modal
-			gameObject.transform.localPosition = new Vector3 ( 0, 0);
+			gameObject.transform.localPosition = v;
 			Modal = modal;
 
 			// button state

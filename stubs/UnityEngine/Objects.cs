@@ -252,6 +252,11 @@ namespace UnityEngine
 			return Player.StartCoroutine(this, routine);
 		}
 
+		public void StopAllCoroutines()
+		{
+			Player.StopCoroutines(this);
+		}
+
 		// A copy is a new instance with the public fields of the original, as Unity serializes them.
 		internal override Component Copy()
 		{

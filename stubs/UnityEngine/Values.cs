@@ -67,14 +67,10 @@ namespace UnityEngine
 			return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode();
 		}
 
-		// t is clamped to 0..1, and 1 gives b exactly.
+		// t is clamped to 0..1; a + (b - a) * 1 may round a step away from b, as in Unity.
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
 		{
-			if (t >= 1)
-			{
-				return b;
-			}
-			t = t < 0 ? 0 : t;
+			t = t < 0 ? 0 : t > 1 ? 1 : t;
 			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
 		}
 
