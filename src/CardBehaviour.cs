@@ -411,8 +411,8 @@ public class CardBehaviour : MonoBehaviour
 		if(x >= 0 && y >= 0)
 		{
 			Vector3 source= new Vector3(transform.position.x, transform.position.y, 0);
-			Vector3 traget = Helper.GetCardWorldPosition(x, y);
-			MoveTo(source, traget);
+			Vector3 target = Helper.GetCardWorldPosition(x, y);
+			MoveTo(source, target);
 			return true;
 		}
 		return false;

@@ -1,8 +1,8 @@
 internal class ResourceManager {
     private const int PREFAB_MODE_COUNT = 2;
     private bool[] _Duplicate;
-    private System.Collections.Generic.List<UnityEngine.GameObject>[] _PrefebGameLoaded = new System.Collections.Generic.List<UnityEngine.GameObject>[2];
-    private System.Collections.Generic.List<UnityEngine.GameObject>[] _PrefebGuideLoaded = new System.Collections.Generic.List<UnityEngine.GameObject>[2];
+    private System.Collections.Generic.List<UnityEngine.GameObject>[] _PrefabGameLoaded = new System.Collections.Generic.List<UnityEngine.GameObject>[2];
+    private System.Collections.Generic.List<UnityEngine.GameObject>[] _PrefabGuideLoaded = new System.Collections.Generic.List<UnityEngine.GameObject>[2];
 
     public ResourceManager() {
         this.InitialCard();
@@ -20,13 +20,13 @@ internal class ResourceManager {
 
     private void InitialCard() {
         for (int i = 0; i < 2; i++) {
-            this._PrefebGameLoaded[i] = new System.Collections.Generic.List<UnityEngine.GameObject>();
-            this._PrefebGuideLoaded[i] = new System.Collections.Generic.List<UnityEngine.GameObject>();
+            this._PrefabGameLoaded[i] = new System.Collections.Generic.List<UnityEngine.GameObject>();
+            this._PrefabGuideLoaded[i] = new System.Collections.Generic.List<UnityEngine.GameObject>();
         }
     }
 
-    private System.Collections.Generic.List<UnityEngine.GameObject> GetGamePrefeb(int mode, int reduction) {
-        System.Collections.Generic.List<UnityEngine.GameObject> cards = this.LoadGamePrefeb(mode);
+    private System.Collections.Generic.List<UnityEngine.GameObject> GetGamePrefab(int mode, int reduction) {
+        System.Collections.Generic.List<UnityEngine.GameObject> cards = this.LoadGamePrefab(mode);
         // reduction must be zero or negative because it trims cards from the end of the set. For
         // example, 8 cards with -2 gives the first 6, and a positive value reads past the list. A
         // new list is returned so the shared cache is never shortened.
@@ -38,8 +38,8 @@ internal class ResourceManager {
         return datas;
     }
 
-    private System.Collections.Generic.List<UnityEngine.GameObject> GetGuidePrefeb(int mode, int reduction) {
-        System.Collections.Generic.List<UnityEngine.GameObject> cards = this.LoadGuidePrefeb(mode);
+    private System.Collections.Generic.List<UnityEngine.GameObject> GetGuidePrefab(int mode, int reduction) {
+        System.Collections.Generic.List<UnityEngine.GameObject> cards = this.LoadGuidePrefab(mode);
         int count = cards.Count + reduction;
         System.Collections.Generic.List<UnityEngine.GameObject> datas = new System.Collections.Generic.List<UnityEngine.GameObject>();
         for (int i = 0; i < count; i++) {
@@ -48,9 +48,9 @@ internal class ResourceManager {
         return datas;
     }
 
-    public System.Collections.Generic.List<UnityEngine.GameObject> LoadGamePrefeb(int mode) {
+    public System.Collections.Generic.List<UnityEngine.GameObject> LoadGamePrefab(int mode) {
         int m = ResourceManager.PREFAB_MODE_MAPPER[mode];
-        System.Collections.Generic.List<UnityEngine.GameObject> loaded = this._PrefebGameLoaded[m];
+        System.Collections.Generic.List<UnityEngine.GameObject> loaded = this._PrefabGameLoaded[m];
         // The cache belongs to the prefab set, not the mode, so whichever mode loads a set first
         // fixes its length for the other mode mapped to it. An empty list is never treated as
         // cached and is reloaded on every call.
@@ -61,38 +61,38 @@ internal class ResourceManager {
         // Loads count-1 prefabs numbered from 1, one fewer than the mode's count. For example, a
         // count of 9 loads "Game/3x3_1" to "Game/3x3_8".
         for (int c = 1; c < count; c++) {
-            UnityEngine.GameObject prefeb = UnityEngine.Resources.Load(ResourceManager.PREFAB_GAME_PREFIX + ResourceManager.PREFAB_MODE_PREFIX[m] + c.ToString(), typeof(UnityEngine.GameObject)) as UnityEngine.GameObject;
-            loaded.Add(prefeb);
+            UnityEngine.GameObject prefab = UnityEngine.Resources.Load(ResourceManager.PREFAB_GAME_PREFIX + ResourceManager.PREFAB_MODE_PREFIX[m] + c.ToString(), typeof(UnityEngine.GameObject)) as UnityEngine.GameObject;
+            loaded.Add(prefab);
         }
         return loaded;
     }
 
-    public System.Collections.Generic.List<UnityEngine.GameObject> LoadGuidePrefeb(int mode) {
+    public System.Collections.Generic.List<UnityEngine.GameObject> LoadGuidePrefab(int mode) {
         int m = ResourceManager.PREFAB_MODE_MAPPER[mode];
-        System.Collections.Generic.List<UnityEngine.GameObject> loaded = this._PrefebGuideLoaded[m];
+        System.Collections.Generic.List<UnityEngine.GameObject> loaded = this._PrefabGuideLoaded[m];
         if (loaded.Count > 0) {
             return loaded;
         }
         int count = Game.GetInstance().GetXYCount(mode);
         for (int c = 1; c < count; c++) {
-            UnityEngine.GameObject prefeb = UnityEngine.Resources.Load(ResourceManager.PREFAB_GUIDE_PREFIX + ResourceManager.PREFAB_MODE_PREFIX[m] + c.ToString(), typeof(UnityEngine.GameObject)) as UnityEngine.GameObject;
-            loaded.Add(prefeb);
+            UnityEngine.GameObject prefab = UnityEngine.Resources.Load(ResourceManager.PREFAB_GUIDE_PREFIX + ResourceManager.PREFAB_MODE_PREFIX[m] + c.ToString(), typeof(UnityEngine.GameObject)) as UnityEngine.GameObject;
+            loaded.Add(prefab);
         }
         return loaded;
     }
 
-    public bool GetLoadedGamePrefeb(int mode) {
+    public bool GetLoadedGamePrefab(int mode) {
         int m = ResourceManager.PREFAB_MODE_MAPPER[mode];
-        System.Collections.Generic.List<UnityEngine.GameObject> loaded = this._PrefebGameLoaded[m];
+        System.Collections.Generic.List<UnityEngine.GameObject> loaded = this._PrefabGameLoaded[m];
         if (loaded.Count > 0) {
             return true;
         }
         return false;
     }
 
-    public bool GetLoadedGuidePrefeb(int mode) {
+    public bool GetLoadedGuidePrefab(int mode) {
         int m = ResourceManager.PREFAB_MODE_MAPPER[mode];
-        System.Collections.Generic.List<UnityEngine.GameObject> loaded = this._PrefebGuideLoaded[m];
+        System.Collections.Generic.List<UnityEngine.GameObject> loaded = this._PrefabGuideLoaded[m];
         if (loaded.Count > 0) {
             return true;
         }
@@ -136,7 +136,7 @@ internal class ResourceManager {
             this.InitialRandomUnique();
         }
         Game game = Game.GetInstance();
-        System.Collections.Generic.List<UnityEngine.GameObject> cardGos = this.GetGamePrefeb(game.GetMode(), game.GetReductionCard());
+        System.Collections.Generic.List<UnityEngine.GameObject> cardGos = this.GetGamePrefab(game.GetMode(), game.GetReductionCard());
         int   count = cardGos.Count;
         UnityEngine.GameObject[] objs = new UnityEngine.GameObject[count];
         for (int i = 0; i < count; i++) {
@@ -167,7 +167,7 @@ internal class ResourceManager {
 
     public void InstantiateGuideObject() {
         Game game = Game.GetInstance();
-        System.Collections.Generic.List<UnityEngine.GameObject> cardGos = this.GetGuidePrefeb(game.GetMode(), game.GetReductionCard());
+        System.Collections.Generic.List<UnityEngine.GameObject> cardGos = this.GetGuidePrefab(game.GetMode(), game.GetReductionCard());
         int count = cardGos.Count;
         for (int i = 0; i < count; i++) {
             int x = Helper.GetXFromID(i);
@@ -310,8 +310,8 @@ internal class Storage {
             ud.ObjectData objData = new ud.ObjectData();
             for (int i = 0; i < size; i++) {
                 int cardId = UnityEngine.PlayerPrefs.GetInt(kd + "_CI_" + i, -1);
-                int pisitionId = UnityEngine.PlayerPrefs.GetInt(kd + "_PI_" + i, -1);
-                objData.Append(cardId, pisitionId);
+                int positionId = UnityEngine.PlayerPrefs.GetInt(kd + "_PI_" + i, -1);
+                objData.Append(cardId, positionId);
             }
             return objData;
         }
@@ -614,17 +614,17 @@ public class TitleController : UnityEngine.MonoBehaviour {
     private System.Collections.IEnumerator LoadResource() {
         ResourceManager rm = Game.GetInstance().GetResourceManager();
         for (int mode = 0; mode < 4; mode++) {
-            if (!rm.GetLoadedGamePrefeb(mode)) {
+            if (!rm.GetLoadedGamePrefab(mode)) {
                 // The pause before each uncached set spreads the loads over several frames. Modes
                 // 2 and 3 reuse the sets of modes 0 and 1, so each loop waits at most twice.
                 yield return new UnityEngine.WaitForSeconds(0.1f);
-                rm.LoadGamePrefeb(mode);
+                rm.LoadGamePrefab(mode);
             }
         }
         for (int mode = 0; mode < 4; mode++) {
-            if (!rm.GetLoadedGuidePrefeb(mode)) {
+            if (!rm.GetLoadedGuidePrefab(mode)) {
                 yield return new UnityEngine.WaitForSeconds(0.1f);
-                rm.LoadGuidePrefeb(mode);
+                rm.LoadGuidePrefab(mode);
             }
         }
     }

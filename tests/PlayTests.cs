@@ -18,7 +18,7 @@ public class PlayTests : GameTest
 		ResourceManager rm = Game.GetInstance().GetResourceManager();
 		for (int mode = 0; mode < Game.MODE_COUNT; mode++)
 		{
-			Assert.True(rm.GetLoadedGamePrefeb(mode) && rm.GetLoadedGuidePrefeb(mode));
+			Assert.True(rm.GetLoadedGamePrefab(mode) && rm.GetLoadedGuidePrefab(mode));
 		}
 	}
 

@@ -29,9 +29,9 @@ namespace RalmeBex
         /// <summary>
         /// 產生按鈕 prefab.
         /// </summary>
-        /// <param name="prefeb_name"> prefab 檔名 </param>
+        /// <param name="prefab_name"> prefab 檔名 </param>
         /// <returns> button behaviour </returns>
-        public static ButtonBehaviour InstantiateButtonAndAddListener(string prefeb_name, ButtonBehaviour.ButtonEvent func)
+        public static ButtonBehaviour InstantiateButtonAndAddListener(string prefab_name, ButtonBehaviour.ButtonEvent func)
         {
             return null;
         }

@@ -70,7 +70,7 @@ namespace ud {
 
     internal class ObjectData {
         private System.Collections.Generic.List<int> _CardId = new System.Collections.Generic.List<int>();
-        private System.Collections.Generic.List<int> _PisitionId = new System.Collections.Generic.List<int>();
+        private System.Collections.Generic.List<int> _PositionId = new System.Collections.Generic.List<int>();
 
         public System.Collections.Generic.List<int> CardId {
             get {
@@ -80,13 +80,13 @@ namespace ud {
 
         public System.Collections.Generic.List<int> PositionId {
             get {
-                return this._PisitionId;
+                return this._PositionId;
             }
         }
 
         public int Size {
             get {
-                return this._PisitionId.Count;
+                return this._PositionId.Count;
             }
         }
 
@@ -97,7 +97,7 @@ namespace ud {
         /// </summary>
         public void Append(int cid, int pid) {
             this._CardId.Add(cid);
-            this._PisitionId.Add(pid);
+            this._PositionId.Add(pid);
         }
     }
 }
