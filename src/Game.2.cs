@@ -1,8 +1,8 @@
 internal class ResourceManager {
     private const int PREFAB_MODE_COUNT = 2;
     private bool[] _Duplicate;
-    private System.Collections.Generic.List<UnityEngine.GameObject>[] _PrefabGameLoaded = new System.Collections.Generic.List<UnityEngine.GameObject>[2];
-    private System.Collections.Generic.List<UnityEngine.GameObject>[] _PrefabGuideLoaded = new System.Collections.Generic.List<UnityEngine.GameObject>[2];
+    private System.Collections.Generic.List<UnityEngine.GameObject>[] _PrefabGameLoaded = new System.Collections.Generic.List<UnityEngine.GameObject>[PREFAB_MODE_COUNT];
+    private System.Collections.Generic.List<UnityEngine.GameObject>[] _PrefabGuideLoaded = new System.Collections.Generic.List<UnityEngine.GameObject>[PREFAB_MODE_COUNT];
 
     public ResourceManager() {
         this.InitialCard();
@@ -19,7 +19,7 @@ internal class ResourceManager {
     private static string PREFAB_GUIDE_PREFIX = PREFAB_GAME_PREFIX + "Guide/";
 
     private void InitialCard() {
-        for (int i = 0; i < 2; i++) {
+        for (int i = 0; i < PREFAB_MODE_COUNT; i++) {
             this._PrefabGameLoaded[i] = new System.Collections.Generic.List<UnityEngine.GameObject>();
             this._PrefabGuideLoaded[i] = new System.Collections.Generic.List<UnityEngine.GameObject>();
         }
@@ -390,12 +390,12 @@ internal class Storage {
     public Storage() {
         // -1 means no mode was active. Only a value of 0–3 restores that mode's game data and its
         // latest record.
-        this._ActiveMode = UnityEngine.PlayerPrefs.GetInt(KEY_ACTIVEMODE, -1);
-        for (int i = 0; i < 4; i++) {
+        this._ActiveMode = UnityEngine.PlayerPrefs.GetInt(KEY_ACTIVEMODE, Game.MODE_NONE);
+        for (int i = 0; i < Game.MODE_COUNT; i++) {
             this._Data[i] = new GameData(i);
             this._Data[i].Read();
         }
-        if (this._ActiveMode >= 0 && this._ActiveMode < 4) {
+        if (this._ActiveMode >= 0 && this._ActiveMode < Game.MODE_COUNT) {
             this.SetActiveGameData(this._ActiveMode);
         }
     }
@@ -403,7 +403,7 @@ internal class Storage {
     public int SolvedCountAll {
         get {
             int count = 0;
-            for (int i = 0; i < 4; i++) {
+            for (int i = 0; i < Game.MODE_COUNT; i++) {
                 count += this._Data[i].SolvedCount;
             }
             return count;
@@ -541,7 +541,7 @@ internal class Storage {
     public void Write() {
         // After ClearActiveMode this writes -1, so the next start restores no active mode.
         UnityEngine.PlayerPrefs.SetInt(KEY_ACTIVEMODE, this._ActiveMode);
-        for (int i = 0; i < 4; i++) {
+        for (int i = 0; i < Game.MODE_COUNT; i++) {
             GameData gd = this._Data[i];
             if (gd != null) {
                 gd.Write();
@@ -576,13 +576,13 @@ internal class Storage {
 
     public void ClearActiveMode() {
         // Only the stored mode is cleared; the selected game data and record stay in memory.
-        this._ActiveMode = -1;
+        this._ActiveMode = Game.MODE_NONE;
     }
 
     private int _ActiveMode;
     private GameData _ActiveGameData;
     private PlayData _ActivePlayData;
-    private GameData[] _Data = new GameData[4];
+    private GameData[] _Data = new GameData[Game.MODE_COUNT];
 }
 
 public class TitleController : UnityEngine.MonoBehaviour {
@@ -613,7 +613,7 @@ public class TitleController : UnityEngine.MonoBehaviour {
 
     private System.Collections.IEnumerator LoadResource() {
         ResourceManager rm = Game.GetInstance().GetResourceManager();
-        for (int mode = 0; mode < 4; mode++) {
+        for (int mode = 0; mode < Game.MODE_COUNT; mode++) {
             if (!rm.GetLoadedGamePrefab(mode)) {
                 // The pause before each uncached set spreads the loads over several frames. Modes
                 // 2 and 3 reuse the sets of modes 0 and 1, so each loop waits at most twice.
@@ -621,7 +621,7 @@ public class TitleController : UnityEngine.MonoBehaviour {
                 rm.LoadGamePrefab(mode);
             }
         }
-        for (int mode = 0; mode < 4; mode++) {
+        for (int mode = 0; mode < Game.MODE_COUNT; mode++) {
             if (!rm.GetLoadedGuidePrefab(mode)) {
                 yield return new UnityEngine.WaitForSeconds(0.1f);
                 rm.LoadGuidePrefab(mode);
@@ -647,19 +647,19 @@ public class TitleController : UnityEngine.MonoBehaviour {
 
     // Gameに切り替え
     private void OnButtonBeginner(string etype) {
-        PlaySelectMode(0);
+        PlaySelectMode(Game.MODE_BEGINNER);
     }
 
     private void OnButtonEasy(string etype) {
-        PlaySelectMode(1);
+        PlaySelectMode(Game.MODE_EASY);
     }
 
     private void OnButtonNormal(string etype) {
-        PlaySelectMode(2);
+        PlaySelectMode(Game.MODE_NORMAL);
     }
 
     private void OnButtonHard(string etype) {
-        PlaySelectMode(3);
+        PlaySelectMode(Game.MODE_HARD);
     }
 
     private void OnButtonChallenge(string etype) {
@@ -667,7 +667,7 @@ public class TitleController : UnityEngine.MonoBehaviour {
         // Resumes without reselecting game data. It relies on the storage's active data already
         // matching ActiveMode, set either in its constructor or by PlaySelectMode. After
         // ClearActiveMode the value is -1 and nothing happens.
-        if (storage.ActiveMode >= 0 && storage.ActiveMode < 4) {
+        if (storage.ActiveMode >= 0 && storage.ActiveMode < Game.MODE_COUNT) {
             Game.GetInstance().SetMode(storage.ActiveMode);
             UnityEngine.Application.LoadLevel("play");
         }

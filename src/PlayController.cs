@@ -188,7 +188,7 @@ public class PlayController : MonoBehaviour
 			if(obj != null)
 			{
 				obj.transform.position = new Vector3(obj.transform.position.x, obj.transform.position.y, 0);
-				Game.GetInstance().GetSoundManager().PlaySFX(0, 1f);
+				Game.GetInstance().GetSoundManager().PlaySFX(SoundManager.SFX_MOVED, 1f);
 				yield return new WaitForSeconds(0.05f);
 			}
 		}
@@ -277,7 +277,7 @@ public class PlayController : MonoBehaviour
 		}
 		else
 		{
-			Game.GetInstance().GetSoundManager().PlaySFX(0, 1f);
+			Game.GetInstance().GetSoundManager().PlaySFX(SoundManager.SFX_MOVED, 1f);
 		}
 	}
 
@@ -313,14 +313,14 @@ public class PlayController : MonoBehaviour
 		if(completeStatus)
 		{
 			DialogBehaviour db = Game.GetInstance().GetDialog();
-			Game.GetInstance().GetSoundManager().PlaySFX(1, 1f);
+			Game.GetInstance().GetSoundManager().PlaySFX(SoundManager.SFX_SOLVED, 1f);
 			UpdateSolvedCount();
 			db.ShowDialogActive(Config.DEF_TEXT_ENDGAME, true, true);
 			WriteData();
 		}
 		else
 		{
-			Game.GetInstance().GetSoundManager().PlaySFX(2, 1f);
+			Game.GetInstance().GetSoundManager().PlaySFX(SoundManager.SFX_TOUCHED, 1f);
 		}
 	}
 

@@ -45,7 +45,7 @@ namespace RalmeBex {
 				if(v != _Enable) {
 
 					// change normal color
-					GameObject go = _ObjState[0];
+					GameObject go = _ObjState[STATE_NORMAL];
 					if(go != null) {
 						SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
 						if(sr != null) {

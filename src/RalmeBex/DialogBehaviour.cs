@@ -61,9 +61,9 @@ namespace RalmeBex {
 			DontDestroyOnLoad (gameObject);	// no destroy scene change
 
 			// register button event call back
-			_Buttons[0] = Utils.AddButtonListener( BUTTON_NAME[0], OnClose );
-			_Buttons[1] = Utils.AddButtonListener( BUTTON_NAME[1], OnOK );
-			_Buttons[2] = Utils.AddButtonListener( BUTTON_NAME[2], OnCancel );
+			_Buttons[BUTTON_CLOSE] = Utils.AddButtonListener( BUTTON_NAME[BUTTON_CLOSE], OnClose );
+			_Buttons[BUTTON_OK] = Utils.AddButtonListener( BUTTON_NAME[BUTTON_OK], OnOK );
+			_Buttons[BUTTON_CANCEL] = Utils.AddButtonListener( BUTTON_NAME[BUTTON_CANCEL], OnCancel );
 
 			// find and get component
 			_TextMesh = TMProHelper.GetTextMeshPro ("Text");
