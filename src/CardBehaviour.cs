@@ -89,8 +89,7 @@ public class CardBehaviour : MonoBehaviour
 	            PlayController pc = Camera.main.GetComponent<PlayController>();
 	            if(pc != null)
 	            {
-	                bool status = ValidateCanMoveDir(pc);
-	                if(status)
+	                if(ValidateCanMoveDir(pc))
 	                {
 	                	// Direction is left unset until the first drag frame shows which way the
 	                	// finger went.

@@ -117,8 +117,7 @@ internal class ResourceManager {
         int index = 0;
         while (true) {
             index = UnityEngine.Random.Range(0, count);
-            bool dup = this._Duplicate[index];
-            if (dup == false) {
+            if (!this._Duplicate[index]) {
                 this._Duplicate[index] = true;
                 break;
             }
@@ -595,11 +594,11 @@ public class TitleController : UnityEngine.MonoBehaviour {
 
     void Awake() {
         RalmeBex.Utils.ApplicationInitialize();
-        this._Buttons[BUTTON_BEGINNER] = RalmeBex.Utils.AddButtonListener("Beginner", new RalmeBex.ButtonBehaviour.ButtonEvent(OnButtonBeginner));
-        this._Buttons[BUTTON_EASY] = RalmeBex.Utils.AddButtonListener("Easy", new RalmeBex.ButtonBehaviour.ButtonEvent(OnButtonEasy));
-        this._Buttons[BUTTON_NORMAL] = RalmeBex.Utils.AddButtonListener("Normal", new RalmeBex.ButtonBehaviour.ButtonEvent(OnButtonNormal));
-        this._Buttons[BUTTON_HARD] = RalmeBex.Utils.AddButtonListener("Hard", new RalmeBex.ButtonBehaviour.ButtonEvent(OnButtonHard));
-        this._Buttons[BUTTON_CHALLENGE] = RalmeBex.Utils.AddButtonListener("Challenge", new RalmeBex.ButtonBehaviour.ButtonEvent(OnButtonChallenge));
+        this._Buttons[BUTTON_BEGINNER] = RalmeBex.Utils.AddButtonListener("Beginner", OnButtonBeginner);
+        this._Buttons[BUTTON_EASY] = RalmeBex.Utils.AddButtonListener("Easy", OnButtonEasy);
+        this._Buttons[BUTTON_NORMAL] = RalmeBex.Utils.AddButtonListener("Normal", OnButtonNormal);
+        this._Buttons[BUTTON_HARD] = RalmeBex.Utils.AddButtonListener("Hard", OnButtonHard);
+        this._Buttons[BUTTON_CHALLENGE] = RalmeBex.Utils.AddButtonListener("Challenge", OnButtonChallenge);
         // Starts disabled. Its handler still checks the stored mode on its own.
         this._Buttons[BUTTON_CHALLENGE].Enable = false;
     }

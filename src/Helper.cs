@@ -33,10 +33,7 @@ class Helper
 		float[] yPos = g.GetYPosition();
 
 		// No bounds check. x and y must be in the current mode's grid.
-		float pX = xPos[x];
-		float pY = yPos[y];
-		
-		return new Vector3(pX, pY, z);
+		return new Vector3(xPos[x], yPos[y], z);
 	}
 
 	public static Vector3 GetCardWorldPosition(int x, int y)
@@ -46,20 +43,11 @@ class Helper
 
 	public static float	GetCardWorldPositionX(int x)
 	{
-		Game g = Game.GetInstance();
-		float[] xPos = g.GetXPosition();
-		
-		float pX = xPos[x];
-		return pX;
+		return Game.GetInstance().GetXPosition()[x];
 	}
 
 	public static float	GetCardWorldPositionY(int y)
 	{
-		Game g = Game.GetInstance();
-		float[] yPos = g.GetYPosition();
-		
-		float pY = yPos[y];
-		
-		return pY;
+		return Game.GetInstance().GetYPosition()[y];
 	}
 }

@@ -309,8 +309,7 @@ public class PlayController : MonoBehaviour
 
 	void ValidateMoveComplete()
 	{
-		bool completeStatus = ConditionMoveComplete();
-		if(completeStatus)
+		if(ConditionMoveComplete())
 		{
 			DialogBehaviour db = Game.GetInstance().GetDialog();
 			Game.GetInstance().GetSoundManager().PlaySFX(SoundManager.SFX_SOLVED, 1f);
@@ -327,8 +326,7 @@ public class PlayController : MonoBehaviour
 	public GameObject GetCardFromXY(int x, int y)
 	{
 		int id = Helper.GetIDFromXY(x, y);
-		GameObject card = _TableData[id];
-		return card;
+		return _TableData[id];
 	}
 
 	protected void OnApplicationFocus(bool focus)
@@ -365,8 +363,7 @@ public class PlayController : MonoBehaviour
 	void OnButtonPause(string etype)
 	{
 		WriteData();
-		RalmeBex.AdMobInterstitialController adscript = RalmeBex.AdMobInterstitialController.Instance;
-		adscript.ShowInterstitialBeforeLoadlevel("title");
+		AdMobInterstitialController.Instance.ShowInterstitialBeforeLoadlevel("title");
 	}
 	void OnButtonGuide(string etype)
 	{

@@ -29,10 +29,9 @@ namespace RalmeBex {
 		public bool Visible {
 			get { return _Visible; }
 			set {
-				bool v = value;
-				if(v != _Visible) {
-					gameObject.SetActive(v);
-					_Visible = v;
+				if(value != _Visible) {
+					gameObject.SetActive(value);
+					_Visible = value;
 				}
 			}
 		}
@@ -41,8 +40,7 @@ namespace RalmeBex {
 		public bool Enable {
 			get { return _Enable; }
 			set {
-				bool v = value;
-				if(v != _Enable) {
+				if(value != _Enable) {
 
 					// change normal color
 					GameObject go = _ObjState[STATE_NORMAL];
@@ -51,13 +49,13 @@ namespace RalmeBex {
 						if(sr != null) {
 							// Disabled buttons keep their normal sprite but tint it dark grey;
 							// only the normal state object is tinted, never the hover one.
-							sr.color = v ? new Color(1, 1, 1) : new Color(0.27450982f, 0.27450982f, 0.27450982f);
+							sr.color = value ? new Color(1, 1, 1) : new Color(0.27450982f, 0.27450982f, 0.27450982f);
 						}
 					}
 					// change normal state
 					SetStateNormal();
 
-					_Enable = v;
+					_Enable = value;
 				}
 			}
 		}

@@ -25,7 +25,7 @@ namespace RalmeBex {
 
 		// x, y property
 		public Vector2 XY {
-			get { return (Vector2)transform.position; }
+			get { return transform.position; }
 			// Z is kept, so a 2D move never changes draw depth.
 			set { transform.position = new Vector3 ( value.x, value.y, Z ); } 
 		}
