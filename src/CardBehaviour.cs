@@ -274,8 +274,8 @@ public class CardBehaviour : MonoBehaviour
 			int targetY = _Y - 1;
 			if(targetY >= 0)
 			{
-				GameObject valid = pc.GetCardFromXY(_X, targetY);
-				if(valid == null)
+				GameObject occupant = pc.GetCardFromXY(_X, targetY);
+				if(occupant == null)
 				{
 					return new ud.MoveData(true, _X, targetY);
 				}
@@ -291,8 +291,8 @@ public class CardBehaviour : MonoBehaviour
 			int targetY = _Y + 1;
 			if(targetY < ycount)
 			{
-				GameObject valid = pc.GetCardFromXY(_X, targetY);
-				if(valid == null)
+				GameObject occupant = pc.GetCardFromXY(_X, targetY);
+				if(occupant == null)
 				{
 					return new ud.MoveData(true, _X, targetY);
 				}
@@ -307,8 +307,8 @@ public class CardBehaviour : MonoBehaviour
 			int targetX = _X - 1;
 			if(targetX >= 0)
 			{
-				GameObject valid = pc.GetCardFromXY(targetX, _Y);
-				if(valid == null)
+				GameObject occupant = pc.GetCardFromXY(targetX, _Y);
+				if(occupant == null)
 				{
 					return new ud.MoveData(true, targetX, _Y);
 				}
@@ -324,8 +324,8 @@ public class CardBehaviour : MonoBehaviour
 			int targetX = _X + 1;
 			if(targetX < xcount)
 			{
-				GameObject valid = pc.GetCardFromXY(targetX, _Y);
-				if(valid == null)
+				GameObject occupant = pc.GetCardFromXY(targetX, _Y);
+				if(occupant == null)
 				{
 					return new ud.MoveData(true, targetX, _Y);
 				}

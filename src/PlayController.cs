@@ -345,14 +345,14 @@ public class PlayController : MonoBehaviour
 	{
 		if(_Undo != null)
 		{
-			ud.UndoData ud = _Undo.Consume();
-			if(ud != null)
+			ud.UndoData undo = _Undo.Consume();
+			if(undo != null)
 			{
-				CardBehaviour c = ud.Card;
-				GameObject ngo = GetCardFromXY(ud.X, ud.Y);
-				if(ngo == null)
+				CardBehaviour c = undo.Card;
+				GameObject occupant = GetCardFromXY(undo.X, undo.Y);
+				if(occupant == null)
 				{
-					c.DoMoveTo(this, ud.X, ud.Y, true);
+					c.DoMoveTo(this, undo.X, undo.Y, true);
 					
 					++ _UndoCount;
 				}
