@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The jobs of the title and play screens, through the scenes as the program joins them.
+/// What the title and play screens do, through the scenes as the game loads them.
 /// </summary>
 public class PlayTests : GameTest
 {
